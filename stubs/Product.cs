@@ -20,6 +20,8 @@ namespace Knx.Ets.Sdk.Product
     {
         public string Name { get; set; }
 
+        public string Text { get; set; }
+
         public Parameter Parameter { get; set; }
     }
 

@@ -62,7 +62,7 @@ namespace DcaHost
         {
             device.ParameterInstanceRefs.Add(new ParameterInstanceRef
             {
-                ParameterRef = new ParameterRef { Name = name, Parameter = new Parameter { ParameterType = new ParameterType() } },
+                ParameterRef = new ParameterRef { Name = name, Text = name, Parameter = new Parameter { ParameterType = new ParameterType() } },
                 Value = value
             });
         }
