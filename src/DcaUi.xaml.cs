@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Input;
 
 using Knx.Ets.Sdk.Project;
 
@@ -17,12 +19,22 @@ namespace PrisaTix
     /// </summary>
     public partial class DcaUi : UserControl, IDisposable
     {
+        /// <summary>
+        /// The user's column settings, kept in the local application data folder.
+        /// </summary>
+        private static readonly string SettingsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), Settings.Name);
+
         private Device device;
         private Bindings bindings;
         private Parameters parameters;
         private ICollectionView channelView;
         private List<ParameterInstanceRef> visibilityParameters;
         private int sourceChannel;
+        private bool smiParameters;
+        private Data data;
+        private SMITable smiTable;
+        private Settings settings;
+        private SMITableChannelRow dragRow;
 
         public DcaUi(IEnumerable<Device> devices, Project project, int selectedTab)
         {
@@ -58,12 +70,24 @@ namespace PrisaTix
             channelList.SelectedIndex = 0;
             channelList.SelectionChanged += ChannelList_SelectionChanged;
 
+            // Only the 16-channel family has SMI parameters; the others show the offline table.
+            smiParameters = parameters.smiAddresses != null && parameters.smiAddresses.Count > 0;
+            data = LoadData();
+            bindings.SMIOutput = (smiParameters ? new SMIOutput(data) : new SMIOutput()).output;
+            ShowSMITable();
+
+            settings = File.Exists(SettingsPath) ? (Settings)Settings.Deserialize(File.ReadAllBytes(SettingsPath)) : new Settings();
+            columnSettings.DataContext = settings;
+            ShowColumns();
+
             // -1: no panel was open before, so the first tab is shown.
             tabControl.SelectedIndex = selectedTab < 0 ? 0 : selectedTab;
         }
 
         public void Dispose()
         {
+            smiTable.Dispose();
+            SaveData();
             foreach (ParameterInstanceRef visibility in visibilityParameters)
             {
                 visibility.PropertyChanged -= VisibilityChanged;
@@ -154,6 +178,124 @@ namespace PrisaTix
             {
                 target.Parameter.Value = source.Parameter.Value;
             }
+        }
+    
+        /// <summary>
+        /// The Data that ETS keeps with the device; new Data(object) takes a Data_v100 over too.
+        /// </summary>
+        private Data LoadData()
+        {
+            BinaryData stored = device.BinaryData.Find(binaryData => binaryData.Name == Data.Name);
+            return stored == null ? new Data() : new Data(Data.Deserialize(stored.Data));
+        }
+
+        private void SaveData()
+        {
+            BinaryData stored = device.BinaryData.Find(binaryData => binaryData.Name == Data.Name);
+            if (stored == null)
+            {
+                stored = new BinaryData { Name = Data.Name };
+                device.BinaryData.Add(stored);
+            }
+            stored.Data = Data.Serialize(data);
+        }
+
+        /// <summary>
+        /// Builds the SMI table and the results from the data; the table it replaces is disposed.
+        /// </summary>
+        private void ShowSMITable()
+        {
+            if (smiTable != null)
+            {
+                smiTable.Dispose();
+            }
+            smiTable = smiParameters ? new SMITable(parameters.smiAddresses, parameters.smiIDs, parameters.outputs, data) : new SMITable();
+            bindings.SMITableChannel = smiTable.channel;
+            bindings.SMIConflict = data.SMIConflict;
+            bindings.SMIAutoaddress = data.SMIAutoaddress;
+            bindings.SMIOutputdetection = data.SMIOutputdetection;
+            bindings.SMISwap = data.SMISwap;
+        }
+
+        private void ShowColumns()
+        {
+            bindings.SMIColumnVisibilityAddress = settings.SMIColumnVisibilityAddress;
+            bindings.SMIColumnVisibilityConnected = settings.SMIColumnVisibilityConnected;
+            bindings.SMIColumnVisibilityOutput = settings.SMIColumnVisibilityOutput;
+            bindings.SMIColumnVisibilityOutputResult = settings.SMIColumnVisibilityOutputResult;
+            bindings.SMIColumnVisibilityManufacturer = settings.SMIColumnVisibilityManufacturer;
+            bindings.SMIColumnVisibilityType = settings.SMIColumnVisibilityType;
+            bindings.SMIColumnVisibilityID = settings.SMIColumnVisibilityID;
+            bindings.SMIColumnVisibilityIDOffline = settings.SMIColumnVisibilityIDOffline;
+            // SMIColumnUnitID false shows the IDs in hex, true in decimal.
+            bindings.SMIColumnVisibilityIDHex = settings.SMIColumnVisibilityID && !settings.SMIColumnUnitID;
+            bindings.SMIColumnVisibilityIDDec = settings.SMIColumnVisibilityID && settings.SMIColumnUnitID;
+            bindings.SMIColumnVisibilityIDOfflineHex = settings.SMIColumnVisibilityIDOffline && !settings.SMIColumnUnitID;
+            bindings.SMIColumnVisibilityIDOfflineDec = settings.SMIColumnVisibilityIDOffline && settings.SMIColumnUnitID;
+            bindings.SMIColumnVisibilityRatio = settings.SMIColumnVisibilityRatio;
+            bindings.SMIColumnVisibilityTextCustomer = settings.SMIColumnVisibilityTextCustomer;
+            bindings.SMIColumnVisibilityTextIntegrator = settings.SMIColumnVisibilityTextIntegrator;
+        }
+
+        /// <summary>
+        /// A column check box has changed the settings: they are shown and saved, and default
+        /// settings are removed rather than saved.
+        /// </summary>
+        private void ColumnCheckBox_Click(object sender, RoutedEventArgs e)
+        {
+            ShowColumns();
+            if (settings.IsDefault())
+            {
+                File.Delete(SettingsPath);
+            }
+            else
+            {
+                File.WriteAllBytes(SettingsPath, Settings.Serialize(settings));
+            }
+        }
+
+        /// <summary>
+        /// An edited text goes into the data at the row's address.
+        /// </summary>
+        private void SMIGrid_SourceUpdated(object sender, DataTransferEventArgs e)
+        {
+            SMITableChannelRow row = (SMITableChannelRow)((FrameworkElement)e.TargetObject).DataContext;
+            data.SMITextCustomer[row.Address] = row.TextCustomer;
+            data.SMITextIntegrator[row.Address] = row.TextIntegrator;
+            SaveData();
+        }
+
+        private void SMIGrid_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            int index = Helper.DataGridGetRowIndex(smiGrid, e.GetPosition);
+            dragRow = index < 0 ? null : (SMITableChannelRow)smiGrid.Items[index];
+        }
+
+        private void SMIGrid_PreviewMouseMove(object sender, MouseEventArgs e)
+        {
+            // A text being edited keeps the mouse for selecting.
+            if (e.LeftButton == MouseButtonState.Pressed && dragRow != null && !(Keyboard.FocusedElement is TextBox))
+            {
+                SMITableChannelRow row = dragRow;
+                dragRow = null;
+                DragDrop.DoDragDrop(smiGrid, row, DragDropEffects.Move);
+            }
+        }
+
+        /// <summary>
+        /// A channel row dropped onto another swaps the two channels' SMI addresses.
+        /// </summary>
+        private void SMIGrid_Drop(object sender, DragEventArgs e)
+        {
+            int index = Helper.DataGridGetRowIndex(smiGrid, e.GetPosition);
+            SMITableChannelRow source = e.Data.GetData(typeof(SMITableChannelRow)) as SMITableChannelRow;
+            if (index < 0 || source == null)
+                return;
+
+            SMITableChannelRow target = (SMITableChannelRow)smiGrid.Items[index];
+            int address = source.Address;
+            source.Address = target.Address;
+            target.Address = address;
         }
     }
 }

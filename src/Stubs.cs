@@ -234,11 +234,11 @@ namespace PrisaTix {
         }
 
         /// <summary>
-        /// The binder assigned here limits which types the stream may resolve to.
+        /// The binder assigned here lets the stream resolve to Settings only.
         /// </summary>
         public static object Deserialize(byte[] data) {
             BinaryFormatter binaryFormatter = new BinaryFormatter();
-            binaryFormatter.Binder = new DataDeserializationBinder();
+            binaryFormatter.Binder = new SettingsDeserializationBinder();
             using (MemoryStream memoryStream = new MemoryStream(data)) {
                 return binaryFormatter.Deserialize(memoryStream);
             }
@@ -498,15 +498,14 @@ namespace PrisaTix {
 
         /// <summary>
         /// Offline layout with sixteen placeholder rows, in which -1 marks an unknown value.
-        /// Channel i starts at address (i + 1) % 16, so channel 0 reads row 1 and channel 15 reads
-        /// row 0.
+        /// Channel i starts at address i, as Data starts.
         /// </summary>
         public SMITable() {
             for (int i = 0; i < 16; ++i) {
                 this.address.Add(new SMITableAddressRow() { Address = i, Connected = -1, Output = -1, OutputResult = 0, Manufacturer = -1, Type = -1, ID = -1 });
                 this.ratio.Add(new SMITableRatioRow() { Value = 0, Step = 0xFF });
                 this.text.Add(new SMITableTextRow() { Customer = "", Integrator = "" });
-                this.channel.Add(new SMITableChannelRow(address, ratio, text, null, null, null) { Address = (i + 1) % 16 });
+                this.channel.Add(new SMITableChannelRow(address, ratio, text, null, null, null) { Address = i });
             }
         }
 
@@ -609,8 +608,8 @@ namespace PrisaTix {
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
-            // An empty entry maps back to 0, the value shown as empty.
-            if ((string)value == "") return 0;
+            // An empty entry maps back to 0 as a uint, the type of IDOffline and the value shown as empty.
+            if ((string)value == "") return (uint)0;
             try {
                 return System.Convert.ToUInt32((string)value, 16);
             } catch {

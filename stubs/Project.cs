@@ -21,12 +21,25 @@ namespace Knx.Ets.Sdk.Project
         public Device(int applicationNumber)
         {
             ParameterInstanceRefs = new List<ParameterInstanceRef>();
+            BinaryData = new List<BinaryData>();
             Hardware2Program = new Hardware2Program { ApplicationProgram = new ApplicationProgram { ApplicationNumber = applicationNumber } };
         }
 
         public List<ParameterInstanceRef> ParameterInstanceRefs { get; private set; }
 
         public Hardware2Program Hardware2Program { get; private set; }
+
+        /// <summary>
+        /// The named data that add-ins keep with the device in the project.
+        /// </summary>
+        public List<BinaryData> BinaryData { get; private set; }
+    }
+
+    public class BinaryData
+    {
+        public string Name { get; set; }
+
+        public byte[] Data { get; set; }
     }
 
     /// <summary>
