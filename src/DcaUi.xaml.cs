@@ -5,11 +5,13 @@ using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 
+using Knx.Ets.Sdk.Network;
 using Knx.Ets.Sdk.Project;
 
 namespace PrisaTix
@@ -23,6 +25,18 @@ namespace PrisaTix
         /// The user's column settings, kept in the local application data folder.
         /// </summary>
         private static readonly string SettingsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), Settings.Name);
+
+        /// <summary>
+        /// The interface object of the device that holds every SMI property.
+        /// </summary>
+        private const int SMIObjectIndex = 5;
+
+        /// <summary>
+        /// The customer and integrator texts: 14 bytes each, padded with zeros.
+        /// </summary>
+        private const int SMITextLength = 14;
+
+        private static readonly Encoding SMITextEncoding = Encoding.GetEncoding("ISO-8859-1");
 
         private Device device;
         private Bindings bindings;
@@ -263,6 +277,14 @@ namespace PrisaTix
             data.SMITextCustomer[row.Address] = row.TextCustomer;
             data.SMITextIntegrator[row.Address] = row.TextIntegrator;
             SaveData();
+
+            // Element address + 1 holds the texts of SMI address address.
+            byte[] raw = new byte[2 * SMITextLength];
+            byte[] customer = SMITextEncoding.GetBytes(row.TextCustomer);
+            byte[] integrator = SMITextEncoding.GetBytes(row.TextIntegrator);
+            Array.Copy(customer, 0, raw, 0, Math.Min(SMITextLength, customer.Length));
+            Array.Copy(integrator, 0, raw, SMITextLength, Math.Min(SMITextLength, integrator.Length));
+            DeviceCall(deviceManagement => deviceManagement.WriteProperty(SMIObjectIndex, PropertySchema.SMIText(), row.Address + 1, 1, raw));
         }
 
         private void SMIGrid_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
@@ -296,6 +318,145 @@ namespace PrisaTix
             int address = source.Address;
             source.Address = target.Address;
             target.Address = address;
+        }
+    
+        /// <summary>
+        /// Connects to the device and reads its firmware version, which PropertySchema needs
+        /// before any other property number, then runs the action. What goes wrong is shown in a
+        /// message box: the panel stays usable.
+        /// </summary>
+        private void DeviceCall(Action<DeviceManagement> action)
+        {
+            DeviceManagement deviceManagement = new DeviceManagement(device);
+            try
+            {
+                deviceManagement.Connect();
+                byte[] version = deviceManagement.ReadProperty(SMIObjectIndex, PropertySchema.Version(), 1, 1);
+                PropertySchema.version = (ushort)((version[0] << 8) | version[1]);
+                action(deviceManagement);
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message);
+            }
+            finally
+            {
+                deviceManagement.Disconnect();
+            }
+        }
+
+        /// <summary>
+        /// The property number, or null where the firmware lacks the property.
+        /// </summary>
+        private static byte? FirmwareProperty(Func<byte> property)
+        {
+            try
+            {
+                return property();
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Reads the SMI state into a new Data, which replaces the current one only when every read
+        /// succeeded. Element i + 1 of each table belongs to SMI address i.
+        /// </summary>
+        private void ReadDevice(DeviceManagement deviceManagement)
+        {
+            Data read = new Data(data);
+            for (int i = 0; i < 16; i++)
+            {
+                SMITableAddressProperty address = new SMITableAddressProperty { raw = deviceManagement.ReadProperty(SMIObjectIndex, PropertySchema.SMITable(), i + 1, 1) };
+                read.SMIAddressConnected[i] = address.Connected;
+                read.SMIAddressOutput[i] = address.Output;
+                read.SMIAddressOutputResult[i] = address.OutputResult;
+                read.SMIAddressManufacturer[i] = address.Manufacturer;
+                read.SMIAddressType[i] = address.Type;
+                read.SMIAddressID[i] = address.ID;
+
+                SMITableRatioProperty ratio = new SMITableRatioProperty { raw = deviceManagement.ReadProperty(SMIObjectIndex, PropertySchema.SMIRatio(), i + 1, 1) };
+                read.SMIRatioValue[i] = ratio.Value;
+                read.SMIRatioStep[i] = ratio.Step;
+            }
+
+            // Texts and the swap result are read only where the firmware has them.
+            byte? text = FirmwareProperty(PropertySchema.SMIText);
+            if (text.HasValue)
+            {
+                for (int i = 0; i < 16; i++)
+                {
+                    byte[] raw = deviceManagement.ReadProperty(SMIObjectIndex, text.Value, i + 1, 1);
+                    read.SMITextCustomer[i] = SMITextEncoding.GetString(raw, 0, SMITextLength).TrimEnd('\0');
+                    read.SMITextIntegrator[i] = SMITextEncoding.GetString(raw, SMITextLength, SMITextLength).TrimEnd('\0');
+                }
+            }
+
+            read.SMIConflict = (sbyte)deviceManagement.ReadProperty(SMIObjectIndex, PropertySchema.SMIResultConflict(), 1, 1)[0];
+            read.SMIAutoaddress = (sbyte)deviceManagement.ReadProperty(SMIObjectIndex, PropertySchema.SMIResultAutoaddress(), 1, 1)[0];
+            // The output detection result, then status and count of outputs 1 to 4.
+            byte[] outputdetection = deviceManagement.ReadProperty(SMIObjectIndex, PropertySchema.SMIResultOutputdetection(), 1, 1);
+            read.SMIOutputdetection = (sbyte)outputdetection[0];
+            byte? swap = FirmwareProperty(PropertySchema.SMIResultSwap);
+            if (swap.HasValue)
+            {
+                read.SMISwap = (sbyte)deviceManagement.ReadProperty(SMIObjectIndex, swap.Value, 1, 1)[0];
+            }
+
+            for (int output = 0; output < 4; output++)
+            {
+                bindings.SMIOutput[output].Status = (sbyte)outputdetection[1 + 2 * output];
+                bindings.SMIOutput[output].Count = outputdetection[2 + 2 * output];
+            }
+            data = read;
+            ShowSMITable();
+            SaveData();
+        }
+
+        private void ReadButton_Click(object sender, RoutedEventArgs e)
+        {
+            DeviceCall(ReadDevice);
+        }
+
+        /// <summary>
+        /// The button's Tag is its command: 1 conflict detection, 2 auto addressing, 3 output
+        /// detection, 4 swap.
+        /// </summary>
+        private void FunctionButton_Click(object sender, RoutedEventArgs e)
+        {
+            byte command = byte.Parse((string)((Button)sender).Tag);
+            DeviceCall(deviceManagement =>
+            {
+                deviceManagement.WriteProperty(SMIObjectIndex, PropertySchema.DIAGCommand(), 1, 1, new[] { command });
+                ReadDevice(deviceManagement);
+            });
+        }
+
+        private void ResetButton_Click(object sender, RoutedEventArgs e)
+        {
+            DeviceCall(deviceManagement =>
+            {
+                deviceManagement.WriteProperty(SMIObjectIndex, PropertySchema.SMIReset(), 1, 1, new byte[] { 1 });
+                ReadDevice(deviceManagement);
+            });
+        }
+
+        /// <summary>
+        /// Writes every output's switch, one byte each: 1 on, 0 off, 0xFF unchanged (null). The
+        /// changed output is kept in the data and its switch is disabled while it is written.
+        /// </summary>
+        private void SwitchCheckBox_Click(object sender, RoutedEventArgs e)
+        {
+            SMIOutputRow changed = (SMIOutputRow)((FrameworkElement)sender).DataContext;
+            data.SMIOutputSwitch[bindings.SMIOutput.IndexOf(changed)] = changed.Switch;
+            SaveData();
+
+            byte[] switches = bindings.SMIOutput.Select(output => output.Switch == null ? (byte)0xFF : output.Switch.Value ? (byte)1 : (byte)0).ToArray();
+            changed.SwitchIsEnabled = false;
+            DeviceCall(deviceManagement => deviceManagement.WriteProperty(SMIObjectIndex, PropertySchema.SMISwitch(), 1, 1, switches));
+            changed.SwitchIsEnabled = true;
         }
     }
 }

@@ -22,6 +22,7 @@ namespace Knx.Ets.Sdk.Project
         {
             ParameterInstanceRefs = new List<ParameterInstanceRef>();
             BinaryData = new List<BinaryData>();
+            Properties = new Dictionary<(int ObjectIndex, int PropertyId), byte[][]>();
             Hardware2Program = new Hardware2Program { ApplicationProgram = new ApplicationProgram { ApplicationNumber = applicationNumber } };
         }
 
@@ -33,6 +34,12 @@ namespace Knx.Ets.Sdk.Project
         /// The named data that add-ins keep with the device in the project.
         /// </summary>
         public List<BinaryData> BinaryData { get; private set; }
+
+        /// <summary>
+        /// Stand-in only: the memory of the device on the bus, its property elements by interface
+        /// object index and property number, which ETS reaches through DeviceManagement.
+        /// </summary>
+        public Dictionary<(int ObjectIndex, int PropertyId), byte[][]> Properties { get; private set; }
     }
 
     public class BinaryData

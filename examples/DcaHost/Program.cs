@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 
 using Knx.Ets.Sdk.AddIns.AddInViews;
@@ -67,6 +68,32 @@ namespace DcaHost
             });
         }
 
+        private static byte[][] Elements(Func<int, byte[]> element)
+        {
+            return Enumerable.Range(0, 16).Select(element).ToArray();
+        }
+
+        /// <summary>
+        /// The device on the bus: firmware 0x66 with a motor on each of SMI addresses 0 to 3. Its
+        /// properties sit in the interface object the panel names (5).
+        /// </summary>
+        private static void AddBusDevice(Device device)
+        {
+            Dictionary<(int ObjectIndex, int PropertyId), byte[][]> properties = device.Properties;
+            properties[(5, 0x33)] = new[] { new byte[] { 0x00, 0x66 } };
+            // Found: connected 1, output i, result 1, manufacturer 1, type 2, ID 0x1000 + i; else all unknown (-1).
+            properties[(5, 0x3C)] = Elements(i => i < 4 ? new byte[] { (byte)(0x21 | (i << 2)), 0x41, (byte)(i << 2), 0x40, 0, 0, 0 } : new byte[] { 0x1F, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x07 });
+            properties[(5, 0x3D)] = Elements(i => i < 4 ? new byte[] { 0x10, 0x02, 0x01 } : new byte[] { 0, 0, 0xFF });
+            properties[(5, 0x3E)] = Elements(i => new byte[28]);
+            properties[(5, 0x3F)] = new[] { new byte[] { 0 } };
+            properties[(5, 0x40)] = new[] { new byte[] { 0 } };
+            properties[(5, 0x41)] = new[] { new byte[] { 1, 1, 4, 2, 0, 2, 0, 2, 0 } };
+            properties[(5, 0x42)] = new[] { new byte[] { 0xFF, 0xFF, 0xFF, 0xFF } };
+            properties[(5, 0x43)] = new[] { new byte[] { 0 } };
+            properties[(5, 0x44)] = new[] { new byte[] { 0 } };
+            properties[(5, 0x45)] = new[] { new byte[] { 0 } };
+        }
+
         [STAThread]
         private static void Main()
         {
@@ -101,6 +128,8 @@ namespace DcaHost
                     }
                 }
             }
+
+            AddBusDevice(device);
 
             MyEtsApp addIn = new MyEtsApp();
             addIn.Initialize(new InitializationContext { Project = new Project() });
