@@ -131,13 +131,15 @@ namespace DcaHost
 
             AddBusDevice(device);
 
+            // ETS's own application: it is there before any add-in is loaded.
+            Application application = new Application();
             MyEtsApp addIn = new MyEtsApp();
             addIn.Initialize(new InitializationContext { Project = new Project() });
 
             Window window = new Window { Title = "DcaHost", Width = 1200, Height = 800 };
             window.Content = addIn.GetDcaUi(new List<Device> { device });
             window.Closed += (sender, args) => addIn.Dispose();
-            new Application().Run(window);
+            application.Run(window);
         }
     }
 }
