@@ -193,7 +193,7 @@ namespace PrisaTix
                 target.Parameter.Value = source.Parameter.Value;
             }
         }
-    
+
         /// <summary>
         /// The Data that ETS keeps with the device; new Data(object) takes a Data_v100 over too.
         /// </summary>
@@ -319,7 +319,7 @@ namespace PrisaTix
             source.Address = target.Address;
             target.Address = address;
         }
-    
+
         /// <summary>
         /// Connects to the device and reads its firmware version, which PropertySchema needs
         /// before any other property number, then runs the action. What goes wrong is shown in a
