@@ -11,9 +11,9 @@ using System.Windows.Data;
 
 namespace PrisaTix {
     /// <summary>
-    /// Maps the device firmware version to property numbers. Every getter throws the localized
-    /// "firmwareUpdateRequired" message rather than returning a number, so callers must set version
-    /// before reading any table and must expect an exception.
+    /// Maps the device firmware version to property numbers. Every getter but Version throws the
+    /// localized "firmwareUpdateRequired" message where the firmware lacks the property, so callers
+    /// must set version before reading any table and must expect an exception.
     /// </summary>
     internal static class PropertySchema {
         public static ushort version;
