@@ -396,7 +396,7 @@ namespace PrisaTix {
 
         public bool ChannelEnabled {
             get {
-                if (parameterAddress != null && parameterOutput.Value.ToString() == "1") {
+                if (parameterOutput != null && parameterOutput.Value.ToString() == "1") {
                     return true;
                 }
                 return false;
