@@ -89,20 +89,20 @@ namespace PrisaTix
         public FrameworkElement GetDcaUi(IEnumerable<Device> devices)
         {
             // -1 means no tab was selected before; it is passed on when no earlier panel exists.
-            int selectexTab = -1;
+            int selectedTab = -1;
 
             if (dcaUi != null)
             {
                 // The tab index is read before Dispose so the new panel can reopen on the tab the
                 // user last had selected.
-                selectexTab = dcaUi.tabControl.SelectedIndex;
+                selectedTab = dcaUi.tabControl.SelectedIndex;
 
                 dcaUi.Dispose();
             }
             
             // A new panel is built on every call; only the latest one is kept, so Dispose releases
             // just that one.
-            dcaUi = new DcaUi(devices, project, selectexTab);
+            dcaUi = new DcaUi(devices, project, selectedTab);
             
             return dcaUi;
         }
