@@ -485,8 +485,7 @@ namespace PrisaTix {
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected void OnPropertyChanged(string name) {
-            PropertyChangedEventArgs e = new PropertyChangedEventArgs(name);
-            PropertyChanged?.Invoke(this, e);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
     }
 
@@ -570,8 +569,7 @@ namespace PrisaTix {
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected void OnPropertyChanged(string name) {
-            PropertyChangedEventArgs e = new PropertyChangedEventArgs(name);
-            PropertyChanged?.Invoke(this, e);
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
     }
 
