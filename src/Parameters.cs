@@ -82,20 +82,20 @@ namespace PrisaTix
             Dictionary<string, System.UInt16> uInt16Param = new Dictionary<string, System.UInt16>();
             // Counts how often each name has been seen so far. It feeds the numbered suffix of
             // repeats.
-            Dictionary<string, int> dictKey = new Dictionary<string, int>();
+            Dictionary<string, int> nameCount = new Dictionary<string, int>();
             for (System.UInt16 i = 0; i < device.ParameterInstanceRefs.Count; i++)
             {
                 // Only the first occurrence of a name is stored under the bare name. Later
                 // occurrences never overwrite it.
                 if (uInt16Param.ContainsKey(device.ParameterInstanceRefs[i].ParameterRef.Name))
                 {
-                    dictKey[device.ParameterInstanceRefs[i].ParameterRef.Name] += 1;
-                    uInt16Param[device.ParameterInstanceRefs[i].ParameterRef.Name + " (" + dictKey[device.ParameterInstanceRefs[i].ParameterRef.Name] + ")"] = i;
+                    nameCount[device.ParameterInstanceRefs[i].ParameterRef.Name] += 1;
+                    uInt16Param[device.ParameterInstanceRefs[i].ParameterRef.Name + " (" + nameCount[device.ParameterInstanceRefs[i].ParameterRef.Name] + ")"] = i;
                 }
                 else
                 {
                     uInt16Param[device.ParameterInstanceRefs[i].ParameterRef.Name] = i;
-                    dictKey[device.ParameterInstanceRefs[i].ParameterRef.Name] = 1;
+                    nameCount[device.ParameterInstanceRefs[i].ParameterRef.Name] = 1;
                 }
             }
 
